@@ -1,0 +1,5 @@
+namespace Daltaria.Client.Services.FileUpload;
+
+public interface IFileUploadService
+{
+}

@@ -1,0 +1,5 @@
+namespace Daltaria.Client.Services.Image;
+
+public interface IImageService
+{
+}

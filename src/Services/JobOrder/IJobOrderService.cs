@@ -1,0 +1,5 @@
+namespace Daltaria.Client.Services.JobOrder;
+
+public interface IJobOrderService
+{
+}
